@@ -134,4 +134,16 @@ namespace PrireVo
 		public string Kod;
 		public string Ad;
 	}
+	
+	/// <summary>
+	/// What OlcuBrAl hands to AddUnitBrValues: the open record set, the list it fills and the entry
+	/// being built.
+	/// </summary>
+	[StructLayout(LayoutKind.Auto)]
+	public struct NetQueryState
+	{
+		public NetOpenX.NetRS RS;
+		public ArrayList Result;
+		public TIsimKod NetYapi;
+	}
 }

@@ -90,8 +90,8 @@ namespace Netsis.Siparis
 		}
 		
 		/// <summary>
-		/// Deger is always appended at the end, whatever index is passed. The position EkAcikAl
-		/// reads back is the order of the calls: the third call is read with index 2.
+		/// Puts Deger at index, for EkAcikAl to read back there. A position below it that was
+		/// never set reads as "".
 		/// </summary>
 		public  void  EkAcikEkle(int index, String Deger)
 		{
@@ -99,7 +99,11 @@ namespace Netsis.Siparis
 			{
 				FEkAciklamalar = new ArrayList(16);
 			}
-			FEkAciklamalar.Add(Deger);
+			while (FEkAciklamalar.Count <= index)
+			{
+				FEkAciklamalar.Add(null);
+			}
+			FEkAciklamalar[index] = Deger;
 			return ;
 		}
 		
@@ -232,8 +236,7 @@ namespace Netsis.Siparis
 		}
 		
 		/// <summary>
-		/// Like EkAcikEkle: appended in call order, and index has no effect on where the value
-		/// lands.
+		/// Like EkAcikEkle: Deger is put at index, for SatirAcikAl to read back there.
 		/// </summary>
 		public  void  SatirAcikEkle(int index, String Deger)
 		{
@@ -241,7 +244,11 @@ namespace Netsis.Siparis
 			{
 				FSatirAciklamalar = new ArrayList();
 			}
-			FSatirAciklamalar.Add(Deger);
+			while (FSatirAciklamalar.Count <= index)
+			{
+				FSatirAciklamalar.Add(null);
+			}
+			FSatirAciklamalar[index] = Deger;
 			return ;
 		}
 		
