@@ -5,6 +5,10 @@ using System.Web.Hosting;
 using CommonQuery;
 using NetOpenX;
 
+// ASP.NET under Mono hooks into the configuration system, so tests that read appSettings must not run
+// beside the ones that start it.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>A company on a new database made from the schema files, with the rows a test gives.</summary>
 static class TestDb
 {

@@ -45,6 +45,12 @@ namespace PrireVo
 			FApplication.Remove("GrupKodlari");
 			FApplication.Remove("GrupKoduBaslik");
 			FApplication.Remove("NetsisCore");
+			FApplication.Remove("DalraRoParams");
+			for (int k = 1; k <= 5; k++)
+			{
+				FApplication.Remove("Kod" + k.ToString());
+				FApplication.Remove("Kod" + k.ToString() + "Baslik");
+			}
 			
 			FNetSParams = NetKernel.yeniParametre(NetSirket);
 			FApplication.Add("SirketParams", FNetSParams);
