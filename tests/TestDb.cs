@@ -5,10 +5,6 @@ using System.Web.Hosting;
 using CommonQuery;
 using NetOpenX;
 
-// ASP.NET under Mono hooks into the configuration system, so tests that read appSettings must not run
-// beside the ones that start it.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>A company on a new database made from the schema files, with the rows a test gives.</summary>
 static class TestDb
 {
@@ -46,7 +42,14 @@ static class TestDb
 /// <summary>Serves the pages of a site folder in-process through ASP.NET's own host.</summary>
 public class PageHost : MarshalByRefObject
 {
+    /// <summary>Starts the host from another AppDomain, which ASP.NET may take over, so that this one keeps its appSettings.</summary>
     public static PageHost Start(string siteDir)
+    {
+        AppDomain starter = AppDomain.CreateDomain("starter", null, AppDomain.CurrentDomain.SetupInformation);
+        return ((PageHost)starter.CreateInstanceAndUnwrap(typeof(PageHost).Assembly.FullName, typeof(PageHost).FullName)).StartHere(siteDir);
+    }
+
+    public PageHost StartHere(string siteDir)
     {
         string bin = Path.Combine(siteDir, "bin");
         Directory.CreateDirectory(bin);
@@ -55,10 +58,10 @@ public class PageHost : MarshalByRefObject
         return (PageHost)ApplicationHost.CreateApplicationHost(typeof(PageHost), "/", siteDir);
     }
 
-    public string Get(string page)
+    public string Get(string page, string query = "")
     {
         var writer = new StringWriter();
-        HttpRuntime.ProcessRequest(new SimpleWorkerRequest(page, "", writer));
+        HttpRuntime.ProcessRequest(new SimpleWorkerRequest(page, query, writer));
         return writer.ToString();
     }
 }
