@@ -54,14 +54,13 @@ public class ParametreTests
         Sirket fatPrmSrkt = TestDb.Kernel.yeniSirket(":memory:");
         srkt.Dovizler.Add(0, "TL");
         srkt.Parametreler.Plasiyer = srkt.Parametreler.Referans = srkt.Parametreler.LOKALDEPO = true;
-        srkt.FatParametreleri.OzelKod1 = srkt.FatParametreleri.OzelKod2 = srkt.FatParametreleri.SatisEkSorgu = false;
-        fatPrmSrkt.FatParametreleri.OzelKod1 = fatPrmSrkt.FatParametreleri.OzelKod2 = fatPrmSrkt.FatParametreleri.SatisEkSorgu = true;
+        fatPrmSrkt.FatParametreleri.OzelKod1 = fatPrmSrkt.FatParametreleri.SatisEkSorgu = true;
         // Made as ASP.NET makes it: an HttpContext here would take the appSettings away from the other tests.
         var app = (HttpApplicationState)System.Activator.CreateInstance(typeof(HttpApplicationState), true);
         var yukleyici = new TNetParameterLoader { App = app };
 
         yukleyici.ParametreleriYukle(TestDb.Kernel, srkt, fatPrmSrkt);
-        Assert.Empty(Eksikler(app));
+        Assert.Equal(new[] { "OzelKod2ler" }, Eksikler(app));
         Assert.Same(srkt.Parametreler, app["SirketParams"]);
         Assert.Same(fatPrmSrkt.FatParametreleri, app["FatParams"]);
         Assert.NotNull(app["NetsisCore"]);
@@ -72,7 +71,7 @@ public class ParametreTests
 
         var yeni = new TNetParameterLoader { App = app };
         srkt.Parametreler.Plasiyer = false;
-        fatPrmSrkt.FatParametreleri.OzelKod1 = fatPrmSrkt.FatParametreleri.OzelKod2 = fatPrmSrkt.FatParametreleri.SatisEkSorgu = false;
+        fatPrmSrkt.FatParametreleri.OzelKod1 = fatPrmSrkt.FatParametreleri.SatisEkSorgu = false;
         new CommonQuery.NetCommonQuery(srkt).Execute("DELETE FROM PRGENETPRM; INSERT INTO PRGENETPRM VALUES ('REFKODKULLAN', 'e'), ('DEPOKULLAN', 'E')");
         yeni.ParametreleriYukle(TestDb.Kernel, srkt, fatPrmSrkt);
         Assert.Equal(new[] { "Plasiyerler", "OzelKod1ler", "OzelKod2ler", "EkAcikBasliklar", "GrupKodlari", "GrupKoduBaslik",

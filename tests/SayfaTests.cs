@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Web.UI.WebControls;
@@ -24,14 +25,14 @@ public class Site
 <script runat=""server"">
 void Page_Load(object sender, EventArgs e) {
     Application[""DalraRoParams""] = new System.Collections.Hashtable { { ""REHKAYSAY"", Request.QueryString[""n""] } };
-    Session[""StokCariKisit""] = new System.Collections.Hashtable { { ""STOKKISIT"", ""STOK_KODU LIKE 'A%'"" }, { ""CARIKISIT"", """" } };
+    Session[""StokCariKisit""] = new System.Collections.Hashtable { { ""STOKKISIT"", ""STOK_KODU LIKE 'A%'"" }, { ""CARIKISIT"", ""CARI_KOD='C1'"" } };
     PrireVo.Units.PrireVo.showNetMesaj(this, ""Stok 'A1' bulunamadı"");
 }
 </script>
 <form id=""NetForm"" runat=""server""><asp:TextBox id=""StokKodu"" runat=""server""/>
 <net:TVelriFen id=""Rehber"" runat=""server"" SQL_From=""STSABIT"" FormCaption=""Stoklar"" DataKeyField=""STOK_KODU"" InfoColIndex=""1"" ReturnBox=""StokKodu"">
 <Columns><net:TVelriFenCol FieldName=""STOK_KODU"" Caption=""Kod""/><net:TVelriFenCol FieldName=""GIZLI"" Visible=""false""/><net:TVelriFenCol FieldName=""STOK_ADI"" Caption=""Ad""/></Columns>
-</net:TVelriFen></form>");
+</net:TVelriFen><net:TVelriFen id=""Cari"" runat=""server"" SQL_From=""CASABIT""><Columns><net:TVelriFenCol FieldName=""CARI_KOD""/></Columns></net:TVelriFen></form>");
         Host = PageHost.Start(dir);
     }
 }
@@ -53,12 +54,21 @@ public class SayfaTests : IClassFixture<Site>
         Assert.Contains("<SCRIPT>alert('Stok ''A1'' bulunamadı');</SCRIPT>", site.Host.Get("Rehber.aspx"));
     }
 
+    /// <summary>The lookup each button's onclick carries, and its onclick.</summary>
+    static Hashtable[] Rehberler(string sayfa, out string ilkOnclick)
+    {
+        var onclickler = Regex.Matches(sayfa, "onClick=\"([^\"]*)\"").Cast<Match>()
+            .Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToArray();
+        ilkOnclick = onclickler[0];
+        return onclickler.Select(o => (Hashtable)P.RetrieveObjectFromViewState(Regex.Match(o, "^ColValues='([^']*)';").Groups[1].Value)).ToArray();
+    }
+
     [Fact]
     public void LookupButtonCarriesTheSerializedLookup()
     {
-        string sayfa = site.Host.Get("Rehber.aspx");
-        string onclick = WebUtility.HtmlDecode(Regex.Match(sayfa, "onClick=\"([^\"]*)\"", RegexOptions.IgnoreCase).Groups[1].Value);
-        var degerler = (Hashtable)P.RetrieveObjectFromViewState(Regex.Match(onclick, "^ColValues='([^']*)';").Groups[1].Value);
+        string onclick;
+        Hashtable[] rehberler = Rehberler(site.Host.Get("Rehber.aspx"), out onclick);
+        Hashtable degerler = rehberler[0];
         Assert.Equal("Select TOP 250 STOK_KODU,STOK_ADI FROM  STSABIT\r\n WHERE STOK_KODU IN (SELECT STOK_KODU FROM STOKANA WHERE STOK_KODU LIKE 'A%')",
             degerler["SQL"]);
         Assert.Equal(new object[] { "Stoklar", "STOK_KODU", 1 }, new[] { degerler["FormCap"], degerler["DataKeyFld"], degerler["InfoColIndex"] });
@@ -66,7 +76,7 @@ public class SayfaTests : IClassFixture<Site>
         Assert.Equal(3, kolonlar.Count);
         Assert.Equal("Ad", kolonlar[2].Caption);
         Assert.Contains("elements[\"StokKodu\"].value = Degerler[0];", onclick);
-        Assert.Contains("TOP 40 ", ((Hashtable)P.RetrieveObjectFromViewState(
-            Regex.Match(WebUtility.HtmlDecode(site.Host.Get("Rehber.aspx", "n=40")), "ColValues='([^']*)'").Groups[1].Value))["SQL"].ToString());
+        Assert.Equal("Select TOP 250 CARI_KOD FROM  CASABIT\r\n WHERE CARI_KOD IN (SELECT CARI_KOD FROM CARIANA WHERE CARI_KOD='C1')", rehberler[1]["SQL"]);
+        Assert.StartsWith("Select TOP 40 ", Rehberler(site.Host.Get("Rehber.aspx", "n=40"), out onclick)[0]["SQL"].ToString());
     }
 }
