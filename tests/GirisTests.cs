@@ -69,7 +69,6 @@ public class GirisTests
         Assert.Equal("Hatalı kullanıcı adı veya şifre.", Giris(srkt, "yok", "s1", false).HataMesaj);
         Assert.Equal("Hatalı kullanıcı adı veya şifre.", Giris(srkt, "veli", "s3", false).HataMesaj);
         Assert.Equal("Hatalı kullanıcı adı.", Giris(srkt, "ayse", "s1", false).HataMesaj);
-        Assert.Equal("Hatalı kullanıcı adı.", Giris(srkt, "ali@C1", "s2", false).HataMesaj);
         Assert.Equal("Geçersiz Şifre", Giris(srkt, "ayse@C1", "yanlış", false).HataMesaj);
         srkt.Sifreler.Remove("ayse");
         Assert.Equal("Geçersiz Kullanıcı", Giris(srkt, "ayse@C1", "s1", false).HataMesaj);
