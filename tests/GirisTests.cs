@@ -14,12 +14,13 @@ public class GirisTests
     {
         Sirket srkt = TestDb.Yeni(
             "INSERT INTO KULLANP VALUES (3, 10, 'NOXIKS_ayse', 'Ayşe Kaya@C1', 'H', '2026-12-01 10:00'), " +
-            "(3, 11, 'NOXIKS_ali', 'Ali Veli', 'E', '2026-12-02 11:00'), (4, 12, 'NOXIKS_veli', 'Veli Can', 'E', '')",
+            "(3, 11, 'NOXIKS_ali', 'Ali Veli', 'H', '2026-12-02 11:00'), (4, 12, 'NOXIKS_veli', 'Veli Can', 'E', ''), (3, 13, 'NOXIKS_can', 'Can Er@C1', 'E', '')",
             "INSERT INTO CASABIT VALUES ('C1', 'Acar Ltd', 'K1')",
             "INSERT INTO CARIANA VALUES ('C1'), ('C2')");
         srkt.Sifreler["ayse"] = "s1";
         srkt.Sifreler["ali"] = "s2";
         srkt.Sifreler["veli"] = "s3";
+        srkt.Sifreler["can"] = "s4";
         srkt.Ondaliklar[TNDSTip.nds_FIYAT] = 2;
         srkt.Ondaliklar[TNDSTip.nds_MIKTAR] = 3;
         return srkt;
@@ -32,32 +33,31 @@ public class GirisTests
         return yapi;
     }
 
+    /// <summary>What AdminKontrol leaves in a textbox that held another customer's code.</summary>
+    static TextBox AdminKontrolSonrasi(TNetWebStructure yapi)
+    {
+        var kutu = new TextBox { Text = "C2" };
+        yapi.AdminKontrol(ref kutu);
+        return kutu;
+    }
+
     [Fact]
-    public void CustomerUserLogsInAndIsLockedToTheCustomer()
+    public void LoginFillsTheUserAndLocksACustomerUserToTheCustomer()
     {
         TNetWebStructure yapi = Giris(Portal(), "ay'se@<C1>", "s1");
         Assert.Equal(new object[] { 10, "H", "2026-12-01 10:00", (short)2, (short)3, "Acar Ltd", "Ayşe Kaya", "C1", "ayse", "0" },
             new object[] { yapi.KullaniciNo, yapi.AdminMi, yapi.EnSonGirisTar, yapi.TutarOndalik, yapi.MiktarOndalik,
                 yapi.CariIsim, yapi.AdiSoyadi, yapi.CariKodu, yapi.DuzKullaniciAdi, yapi.SifreDegistirmeli });
-        Assert.False(yapi.IcKullaniciMi());
-        Assert.True(yapi.CariIsimGoster());
-        var kutu = new TextBox { Text = "C2" };
-        yapi.AdminKontrol(ref kutu);
-        Assert.False(kutu.Enabled);
-        Assert.Equal("C1", kutu.Text);
-    }
+        Assert.Equal(new[] { false, true }, new[] { yapi.IcKullaniciMi(), yapi.CariIsimGoster() });
+        TextBox kutu = AdminKontrolSonrasi(yapi);
+        Assert.Equal(new object[] { false, "C1" }, new object[] { kutu.Enabled, kutu.Text });
+        Assert.True(AdminKontrolSonrasi(Giris(Portal(), "can@C1", "s4")).Enabled);
 
-    [Fact]
-    public void InternalUserLogsInWithoutCustomer()
-    {
-        TNetWebStructure yapi = Giris(Portal(), "ali", "s2");
-        Assert.Equal(11, yapi.KullaniciNo);
-        Assert.True(yapi.IcKullaniciMi());
-        Assert.False(yapi.CariIsimGoster());
-        var kutu = new TextBox { Text = "C2" };
-        yapi.AdminKontrol(ref kutu);
-        Assert.True(kutu.Enabled);
-        Assert.Equal("C2", kutu.Text);
+        TNetWebStructure ic = Giris(Portal(), "ali", "s2");
+        Assert.Equal(11, ic.KullaniciNo);
+        Assert.Equal(new[] { true, false }, new[] { ic.IcKullaniciMi(), ic.CariIsimGoster() });
+        kutu = AdminKontrolSonrasi(ic);
+        Assert.Equal(new object[] { true, "C2" }, new object[] { kutu.Enabled, kutu.Text });
     }
 
     [Fact]

@@ -49,32 +49,24 @@ public class SiparisTests
         Assert.Equal("S2", sablon.KalemAl(1).StokKod);
     }
 
-    [Fact]
-    public void FiyatHesaplaPricesByConditionAndRestoresTheHeaderCondition()
+    /// <summary>Prices an order of two lines; the header condition must be what it was before.</summary>
+    static List<string> Hesapla(Sirket srkt, string kosulKodu)
     {
-        Sirket srkt = TestDb.Yeni();
-        Fatura fatura = Siparis(srkt, "K1", "L0", "L1");
+        Fatura fatura = Siparis(srkt, kosulKodu, "L0", "L1");
         P.FiyatHesapla(fatura, srkt, srkt.Parametreler);
-        Assert.Equal(new[] { "KosulKalemHesapla 0 K1", "KosulKalemHesapla 1 K1" }, fatura.Hesaplamalar);
-
-        srkt.OzelParametreler.Add(("DALRARO", "BETEK"));
-        fatura = Siparis(srkt, "K1", "L0", "L1");
-        P.FiyatHesapla(fatura, srkt, srkt.Parametreler);
-        Assert.Equal(new[] { "KosulKalemHesapla 0 L0", "KosulKalemHesapla 1 L1" }, fatura.Hesaplamalar);
-        Assert.Equal("K1", fatura.Ust().KOSULKODU);
+        Assert.Equal(kosulKodu, fatura.Ust().KOSULKODU);
+        return fatura.Hesaplamalar;
     }
 
     [Fact]
-    public void FiyatHesaplaWithoutConditionUsesSpecialPriceOrFullCalculation()
+    public void FiyatHesaplaPricesEachLineByConditionSpecialPriceOrFullCalculation()
     {
         Sirket srkt = TestDb.Yeni();
-        Fatura fatura = Siparis(srkt, "", "L0", "L1");
-        P.FiyatHesapla(fatura, srkt, srkt.Parametreler);
-        Assert.Equal(new[] { "HesaplamalariYap ", "HesaplamalariYap " }, fatura.Hesaplamalar);
-
+        Assert.Equal(new[] { "HesaplamalariYap ", "HesaplamalariYap " }, Hesapla(srkt, ""));
         srkt.Parametreler.OzelFiyatSistemi = true;
-        fatura = Siparis(srkt, "", "L0", "L1");
-        P.FiyatHesapla(fatura, srkt, srkt.Parametreler);
-        Assert.Equal(new[] { "FiyatKalemHesapla 0 ", "FiyatKalemHesapla 1 " }, fatura.Hesaplamalar);
+        Assert.Equal(new[] { "FiyatKalemHesapla 0 ", "FiyatKalemHesapla 1 " }, Hesapla(srkt, ""));
+        Assert.Equal(new[] { "KosulKalemHesapla 0 K1", "KosulKalemHesapla 1 K1" }, Hesapla(srkt, "K1"));
+        srkt.OzelParametreler.Add(("DALRARO", "BETEK"));
+        Assert.Equal(new[] { "KosulKalemHesapla 0 L0", "KosulKalemHesapla 1 L1" }, Hesapla(srkt, "K1"));
     }
 }
