@@ -26,7 +26,7 @@ public class Site
 void Page_Load(object sender, EventArgs e) {
     Application[""DalraRoParams""] = new System.Collections.Hashtable { { ""REHKAYSAY"", Request.QueryString[""n""] } };
     Session[""StokCariKisit""] = new System.Collections.Hashtable { { ""STOKKISIT"", ""STOK_KODU LIKE 'A%'"" }, { ""CARIKISIT"", ""CARI_KOD='C1'"" } };
-    PrireVo.Units.PrireVo.showNetMesaj(this, ""Stok 'A1' bulunamadı"");
+    PrireVo.Units.PrireVo.showNetMesaj(this, ""Stok 'A1'\nbulunamadı"");
 }
 </script>
 <form id=""NetForm"" runat=""server""><asp:TextBox id=""StokKodu"" runat=""server""/>
@@ -51,7 +51,7 @@ public class SayfaTests : IClassFixture<Site>
         P.ResimGoster(ref resim, "../Resim/a.gif");
         Assert.Equal("<img src=\"../Resim/a.gif\" border=0 align=middle>", resim.Text);
 
-        Assert.Contains("<SCRIPT>alert('Stok ''A1'' bulunamadı');</SCRIPT>", site.Host.Get("Rehber.aspx"));
+        Assert.Contains("<SCRIPT>alert(\"Stok \\u0027A1\\u0027\\nbulunamadı\");</SCRIPT>", site.Host.Get("Rehber.aspx"));
     }
 
     /// <summary>The lookup each button's onclick carries, and its onclick.</summary>

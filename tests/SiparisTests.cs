@@ -50,9 +50,9 @@ public class SiparisTests
     }
 
     /// <summary>Prices an order of two lines; the header condition must be what it was before.</summary>
-    static List<string> Hesapla(Sirket srkt, string kosulKodu)
+    static List<string> Hesapla(Sirket srkt, string kosulKodu, string ilkKalemKosulu = "L0")
     {
-        Fatura fatura = Siparis(srkt, kosulKodu, "L0", "L1");
+        Fatura fatura = Siparis(srkt, kosulKodu, ilkKalemKosulu, "L1");
         P.FiyatHesapla(fatura, srkt, srkt.Parametreler);
         Assert.Equal(kosulKodu, fatura.Ust().KOSULKODU);
         return fatura.Hesaplamalar;
@@ -68,5 +68,6 @@ public class SiparisTests
         Assert.Equal(new[] { "KosulKalemHesapla 0 K1", "KosulKalemHesapla 1 K1" }, Hesapla(srkt, "K1"));
         srkt.OzelParametreler.Add(("DALRARO", "BETEK"));
         Assert.Equal(new[] { "KosulKalemHesapla 0 L0", "KosulKalemHesapla 1 L1" }, Hesapla(srkt, "K1"));
+        Assert.Equal(new[] { "KosulKalemHesapla 0 ", "KosulKalemHesapla 1 L1" }, Hesapla(srkt, "K1", ""));
     }
 }

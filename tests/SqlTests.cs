@@ -37,7 +37,7 @@ public class SqlTests
         Assert.Equal("vtMSSQL", TestDb.VTTipiIle("mssql", SqlParcalari)[0]);
         Assert.Equal(new[] { "vtORACLE", "SYSDATE", " NVL", "DB.T", "TO_CHAR(TARIH, 'MM')",
             "Select DEPO_KODU,DEPO_ISMI FROM  STOKDP WHERE DEPO_KODU > 0\r\n AND  ROWNUM <= 40" }, TestDb.VTTipiIle("Oracle", SqlParcalari));
-        Assert.Equal(new[] { "vtDB2", null, " IFNULL", "DB.T", "TO_CHAR(TARIH, 'MM')",
+        Assert.Equal(new[] { "vtDB2", "CURRENT TIMESTAMP", " IFNULL", "DB.T", "TO_CHAR(TARIH, 'MM')",
             "Select DEPO_KODU,DEPO_ISMI FROM  STOKDP WHERE DEPO_KODU > 0\r\n\r\nFETCH FIRST 40\r\nROWS ONLY OPTIMIZE FOR 40 ROWS" },
             TestDb.VTTipiIle("AS400", SqlParcalari));
     }

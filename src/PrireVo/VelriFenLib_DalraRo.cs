@@ -106,7 +106,8 @@ namespace PrireVo {
                             Result = false;
                         }
                     }
-                    catch ( Exception) {
+                    catch ( Exception Hata) {
+                        FHataMesaj = Hata.Message;
                         Result = false;
                     }
                 }

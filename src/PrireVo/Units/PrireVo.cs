@@ -107,7 +107,7 @@ namespace PrireVo.Units
                 int loop1 = Siparis.KalemAdedi - 1;
                 for (int i = 0; i <= loop1; i++)
                 {
-                    if (Borland.Delphi.Units.System.StrComp(Siparis.Ust().KOSULKODU, "") != 0)
+                    if (Borland.Delphi.Units.System.StrComp(KosulKod, "") != 0)
                     {
                         if (BetekMi(Srkt))
                         {
@@ -277,6 +277,7 @@ namespace PrireVo.Units
             {
                 if (RS != null)
                 {
+                    RS.Kapat();
                     RS = null;
                 }
             }
@@ -329,7 +330,7 @@ namespace PrireVo.Units
 
         public static void showNetMesaj(Page P, string Mesaj)
         {
-            P.RegisterClientScriptBlock("Mesaj", "<SCRIPT>alert(" + Trnk(Mesaj) + ");</SCRIPT>");
+            P.RegisterClientScriptBlock("Mesaj", "<SCRIPT>alert(" + HttpUtility.JavaScriptStringEncode(Mesaj, true) + ");</SCRIPT>");
         }
 
         public static string KulKisitCumle(string TabloAdi, [System.Runtime.InteropServices.In] string SahaAdi, [System.Runtime.InteropServices.In] byte Tip, Hashtable HT)
@@ -383,6 +384,10 @@ namespace PrireVo.Units
             else if (VtTip == TVTTipi.Oracle)
             {
                 Result = "SYSDATE";
+            }
+            else if (VtTip == TVTTipi.AS400)
+            {
+                Result = "CURRENT TIMESTAMP";
             }
             return Result;
         }
@@ -646,6 +651,7 @@ namespace PrireVo.Units
             {
                 Result = RS.FieldByName("YAPACIK").AsString;
             }
+            RS.Kapat();
             return Result;
         }
 
@@ -734,6 +740,7 @@ namespace PrireVo.Units
             {
                 Result = RS.FieldByName("STOK_ADI").AsString;
             }
+            RS.Kapat();
             return Result;
         }
 
