@@ -58,13 +58,13 @@ namespace PrireVo
 			FCore = NetKernel.yeniNetsisCore(NetSirket);
 			FApplication.Add("NetsisCore", FCore);
 			
-			NetOpenX.NetRS NetRSo = NetKernel.yeniNetRS(NetSirket);
+			NetOpenX.NetRS RS = NetKernel.yeniNetRS(NetSirket);
 			
 			FApplication.Add("DovizIsimleri", PrireVo.Units.PrireVo.DovizleriAl(NetKernel.yeniDoviz(NetSirket)));
 			
 			if (FNetSParams.Plasiyer)
 			{
-				FApplication.Add("Plasiyerler",PrireVo.Units.PrireVo.PlasiyerAl(NetRSo));
+				FApplication.Add("Plasiyerler",PrireVo.Units.PrireVo.PlasiyerAl(RS));
 			}
 			
 			
@@ -76,16 +76,16 @@ namespace PrireVo
 			
 			if (FNetFatParams.OzelKod1)
 			{
-				FApplication.Add("OzelKod1ler", PrireVo.Units.PrireVo.OzelKodAl(NetRSo, '1'));
+				FApplication.Add("OzelKod1ler", PrireVo.Units.PrireVo.OzelKodAl(RS, '1'));
 			}
 			
 			if (FNetFatParams.OzelKod2)
 			{
-				FApplication.Add("OzelKod2ler", PrireVo.Units.PrireVo.OzelKodAl(NetRSo, '2'));
+				FApplication.Add("OzelKod2ler", PrireVo.Units.PrireVo.OzelKodAl(RS, '2'));
 			}
 			if (FNetFatParams.SatisEkSorgu)
 			{
-				FApplication.Add("EkAcikBasliklar", PrireVo.Units.PrireVo.EkAciklarAl(NetRSo));
+				FApplication.Add("EkAcikBasliklar", PrireVo.Units.PrireVo.EkAciklarAl(RS));
 			}
 			
 			FDalraRoParams = PrireVo.Units.PrireVo.DalraRoParamsAl(NetKernel, NetSirket);
@@ -117,7 +117,7 @@ namespace PrireVo
 				// is case-sensitive, so "e" does not count.
 				if (FDalraRoParams["REFKODKULLAN"] != null && String.Compare(FDalraRoParams["REFKODKULLAN"].ToString(), "E", false) == 0)
 				{
-					FApplication.Add("RefKodlar", PrireVo.Units.PrireVo.RefKodAl(NetRSo));
+					FApplication.Add("RefKodlar", PrireVo.Units.PrireVo.RefKodAl(RS));
 				}
 			}
 			
@@ -127,7 +127,7 @@ namespace PrireVo
 				// case-sensitive.
 				if (FDalraRoParams["DEPOKULLAN"] != null && String.Compare(FDalraRoParams["DEPOKULLAN"].ToString(), "E", false) == 0)
 				{
-					FApplication.Add("Depolar", PrireVo.Units.PrireVo.DepolariAl(NetRSo));
+					FApplication.Add("Depolar", PrireVo.Units.PrireVo.DepolariAl(RS));
 				}
 			}
 		}

@@ -27,9 +27,9 @@ namespace PrireVo {
             // Public methods
             public bool Kontrol(NetOpenX.Kernel Krnl, NetOpenX.Sirket Srkt, String NetKullanici, String NetSifre) {
                 bool Result=false;
-                NetRS RSla;
+                NetRS RS;
                 TNXLoginResult Res;
-                String Ft = "";
+                String KayitliCariKodu = "";
                 NetKullanici = SysUtils.StringReplace(NetKullanici,"'","",Borland.Vcl.TReplaceFlags.rfReplaceAll);
                 NetKullanici = SysUtils.StringReplace(NetKullanici,"<","",Borland.Vcl.TReplaceFlags.rfReplaceAll);
                 NetKullanici = SysUtils.StringReplace(NetKullanici,">","",Borland.Vcl.TReplaceFlags.rfReplaceAll);
@@ -38,14 +38,14 @@ namespace PrireVo {
                         FDuzKullaniciAdi = FKullaniciAdi;
                         FDuzSifre = NetSifre;
                         FKullaniciAdi = Krnl.NOXIKS( PrireVo.Units.PrireVo.NOXPWD+FKullaniciAdi, true);
-                        RSla = Krnl.yeniNetRS(Srkt);
-                        String Sqll = "SELECT * FROM KULLANP WHERE SUBE_KODU="+ConfigurationSettings.AppSettings["SubeKodu"]+" AND KULLANICI_ISIM="+PrireVo.Units.PrireVo.Trnk(FKullaniciAdi);
-                        RSla.Ac( Sqll);
+                        RS = Krnl.yeniNetRS(Srkt);
+                        String Sql = "SELECT * FROM KULLANP WHERE SUBE_KODU="+ConfigurationSettings.AppSettings["SubeKodu"]+" AND KULLANICI_ISIM="+PrireVo.Units.PrireVo.Trnk(FKullaniciAdi);
+                        RS.Ac( Sql);
                         Result = false;
                         FSifreDegistirmeli = "0";
-                        if( !RSla.EOF) {
-                            Parcala(RSla.FieldByName("ISIM_SOYAD").AsString, ref FAdiSoyadi, ref Ft);
-                            if( (FCariKodu ?? "").Equals(Ft ?? "") ) {
+                        if( !RS.EOF) {
+                            Parcala(RS.FieldByName("ISIM_SOYAD").AsString, ref FAdiSoyadi, ref KayitliCariKodu);
+                            if( (FCariKodu ?? "").Equals(KayitliCariKodu ?? "") ) {
                                 Res=  Srkt.KullaniciKontrol(FDuzKullaniciAdi, FDuzSifre);
                                 switch( Convert.ToInt16(Res)) {
                                     case 0:
@@ -89,11 +89,11 @@ namespace PrireVo {
                                         break;
                                 }
                                 if( Result || FSifreDegistirmeli.Equals("1") ) {
-                                    FKullaniciNo = RSla.FieldByName("KULLANICI_NO").AsInteger;
-                                    FAdminMi = RSla.FieldByName("YEDEK2").AsString;
-                                    FEnSonGirisTar = RSla.FieldByName("ENSON_LOGINSAAT").AsString;
+                                    FKullaniciNo = RS.FieldByName("KULLANICI_NO").AsInteger;
+                                    FAdminMi = RS.FieldByName("YEDEK2").AsString;
+                                    FEnSonGirisTar = RS.FieldByName("ENSON_LOGINSAAT").AsString;
                                     PrireVo.Units.PrireVo.NDSDegerleriAl(Srkt, FKullaniciNo, ref FTutarOndalik, ref FMiktarOndalik);
-                                    FCariIsim = PrireVo.Units.PrireVo.CariIsimGetir(RSla, FCariKodu);
+                                    FCariIsim = PrireVo.Units.PrireVo.CariIsimGetir(RS, FCariKodu);
                                 }
                             }
                             else {

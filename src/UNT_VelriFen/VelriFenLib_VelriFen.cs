@@ -148,19 +148,19 @@ namespace UNT_VelriFen {
             String GetSQL_Full() {
                 String Result = null;
                 NetOpenX.TVTTipi VT;
-                String Wheress;
+                String Kisit;
 
                 VT = PrireVo.Units.PrireVo.VTTipi();
-                Wheress = "";
+                Kisit = "";
                 if( DelphiSystem.Pos("STSABIT", SysUtils.UpperCase(SysUtils.Trim(FSQL_From))) > 0 && !Convert.ToString(((Hashtable) Page.Session["StokCariKisit"])[ "STOKKISIT"]).Equals("") ) {
-                    Wheress = "STOK_KODU IN (SELECT STOK_KODU FROM STOKANA WHERE ";
-                    Wheress +=Convert.ToString(((Hashtable) Page.Session["StokCariKisit"])[ "STOKKISIT"])+")";
+                    Kisit = "STOK_KODU IN (SELECT STOK_KODU FROM STOKANA WHERE ";
+                    Kisit +=Convert.ToString(((Hashtable) Page.Session["StokCariKisit"])[ "STOKKISIT"])+")";
                 }
                 //CARİ SEÇİLİYOR
                 if(DelphiSystem.Pos("CASABIT", SysUtils.UpperCase(SysUtils.Trim(FSQL_From))) > 0 || DelphiSystem.Pos("FATTESCARIREHBER", SysUtils.UpperCase(SysUtils.Trim(FSQL_From))) > 0 ) {
                     if( !Convert.ToString(((Hashtable) Page.Session["StokCariKisit"])[ "CARIKISIT"]).Equals("") ) {
-                        Wheress = "CARI_KOD IN (SELECT CARI_KOD FROM CARIANA WHERE ";
-                        Wheress +=Convert.ToString(((Hashtable) Page.Session["StokCariKisit"])[ "CARIKISIT"])+")";
+                        Kisit = "CARI_KOD IN (SELECT CARI_KOD FROM CARIANA WHERE ";
+                        Kisit +=Convert.ToString(((Hashtable) Page.Session["StokCariKisit"])[ "CARIKISIT"])+")";
                     }
                 }
                 switch( VT) {
@@ -179,12 +179,12 @@ namespace UNT_VelriFen {
                     Result +=" FROM ";
                 }
                 Result = Result+" "+SysUtils.Trim(FSQL_From)+"\r\n";
-                if(SysUtils.Trim(Wheress).Length > 0) {
+                if(SysUtils.Trim(Kisit).Length > 0) {
                     if(DelphiSystem.Pos("WHERE ", SysUtils.UpperCase(Result)) == 0) {
-                        Result = Result+" WHERE "+Wheress;
+                        Result = Result+" WHERE "+Kisit;
                     }
                     else {
-                        Result = Result+" AND "+Wheress;
+                        Result = Result+" AND "+Kisit;
                     }
                 }
                 switch( VT) {
