@@ -60,8 +60,7 @@ namespace PrireVo.Units
                 Sablon.OzelKod2 = Siparis.Ust().KOD2;
                 Sablon.TeslimCari = Siparis.Ust().CARI_KOD2;
                 Sablon.Aciklama = Siparis.Ust().Aciklama;
-                int loop1 = Siparis.KalemAdedi - 1;
-                for (int i = 0; i <= loop1; i++)
+                for (int i = 0; i <= Siparis.KalemAdedi - 1; i++)
                 {
                     Kalem = new TNetSipKalem();
                     Kalem.StokKod = Siparis.get_Kalem(i).StokKodu;
@@ -104,8 +103,7 @@ namespace PrireVo.Units
             string KosulKod = Siparis.Ust().KOSULKODU;
             try
             {
-                int loop1 = Siparis.KalemAdedi - 1;
-                for (int i = 0; i <= loop1; i++)
+                for (int i = 0; i <= Siparis.KalemAdedi - 1; i++)
                 {
                     if (Borland.Delphi.Units.System.StrComp(KosulKod, "") != 0)
                     {
@@ -286,7 +284,6 @@ namespace PrireVo.Units
 
         public static void WriteToEventLog(string Msg)
         {
-            EventLog ENetEventLog = new EventLog();
             if (!EventLog.SourceExists("DALRARO"))
             {
                 EventLog.CreateEventSource("DALRARO", "Netsis");
@@ -306,8 +303,7 @@ namespace PrireVo.Units
                 cmb.Items.Add("Şablon Seçiniz");
             }
             ArrayList SablonList = SablonlariAl(RS, Kullanici);
-            int loop1 = SablonList.Count - 1;
-            for (int i = 0; i <= loop1; i++)
+            for (int i = 0; i <= SablonList.Count - 1; i++)
             {
                 TIsimKod Isim = (TIsimKod)SablonList[i];
                 cmb.Items.Add(Isim.Ad);
@@ -449,8 +445,7 @@ namespace PrireVo.Units
             }
             else
             {
-                int loop1 = St.Length;
-                for (Cont1 = 1; Cont1 <= loop1; Cont1++)
+                for (Cont1 = 1; Cont1 <= St.Length; Cont1++)
                 {
                     if (St[Cont1 - 1] == '\'')
                     {
@@ -601,8 +596,7 @@ namespace PrireVo.Units
             }
             rsReport.Kapat();
             Result.Add(GRAFIK_BASLIK_DEGER, Baslik);
-            SortedList ResultDummy_ = Result;
-            return ResultDummy_;
+            return Result;
         }
 
         public static string Month(string SahaAdi)
